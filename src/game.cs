@@ -13,6 +13,7 @@ public class Game : MScene
 	private float fillWidth;
 	private float fillHeight;
 	public SpriteRenderer fill;
+	private Sprite fillSprite;
 
 	private GameObject p;
 
@@ -192,7 +193,8 @@ public class Game : MScene
 		// Crops the bar from the bottom of the texture. For example, mood 0.5 with a height of 200
 		// gives a 100 px rect. Mood must stay within 0..1 for the rect to fit the texture.
 		Rect fillRect = new Rect (0, 0, fillWidth, player.mood * fillHeight);
-		fill.sprite = Sprite.Create (fill.sprite.texture, fillRect, new Vector2 (0.5f, 0.5f));
+		Destroy (fillSprite);
+		fillSprite = fill.sprite = Sprite.Create (fill.sprite.texture, fillRect, new Vector2 (0.5f, 0.5f));
 		// Saves to the profile every frame, so any change the player makes to mood is kept.
 		MApplication.instance.profile.mood = player.mood;
 		if (Input.GetKeyDown (KeyCode.Escape)) {
