@@ -203,9 +203,7 @@ public class Game : MScene
 	}
 
 	void Complete(bool complete){
-		MFinish finish_ = finish.GetComponent("MFinish") as MFinish;
-
-		MLabel lbl= finish_.label;
+		MLabel lbl = finish.GetComponent<MFinish> ().label;
 		if (complete) {
 			lbl.text= Localization.getText ("goodjob");
 		} else {

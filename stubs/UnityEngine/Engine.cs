@@ -84,8 +84,6 @@ namespace UnityEngine
 
 		public T GetComponent<T> () => components.OfType<T> ().FirstOrDefault ();
 
-		public Component GetComponent (string type) => components.Find (c => c.GetType ().Name == type);
-
 		public T AddComponent<T> () where T : Component, new()
 		{
 			T c = new T ();
