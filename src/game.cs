@@ -202,9 +202,9 @@ public class Game : MScene
 		}
 	}
 
-	void Complete(bool complete){
+	void Complete(bool won){
 		MLabel lbl = finish.GetComponent<MFinish> ().label;
-		if (complete) {
+		if (won) {
 			lbl.text= Localization.getText ("goodjob");
 		} else {
 			lbl.text= Localization.getText ("proigrish");
