@@ -37,7 +37,7 @@ public class Game : MScene
 		getSprite ("Mood").y = MApplication.instance.worldGameArea.yMax - getSprite ("Mood").height / 2;
 
 		player.mood = MApplication.instance.profile.mood;
-		fill = getSprite ("Mood").GetComponent<Renderer> () as SpriteRenderer;
+		fill = getSprite ("Mood").GetComponent<SpriteRenderer> ();
 		// Read once from the original sprite. Update replaces the sprite every frame, so reading
 		// the size there would shrink the bar on each frame.
 		fillWidth = fill.sprite.rect.width;
