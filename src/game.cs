@@ -15,7 +15,7 @@ public class Game : MScene
 	public SpriteRenderer fill;
 	private Sprite fillSprite;
 
-	private GameObject p;
+	private GameObject overlay;
 
 	/// <summary>
 	/// Adds to the stored profile mood first, then copies it to the player, so both hold the same
@@ -177,8 +177,7 @@ public class Game : MScene
 		if (MPause.shown)
 			return;
 
-		p = Instantiate (pause) as GameObject;
-		MPause mp = p.GetComponent<MPause> ();
+		overlay = Instantiate (pause) as GameObject;
 	}
 
 	public override void distribToLayer ()
