@@ -3,11 +3,11 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class Jobs
+public class Scenes
 {
 	StringWriter output = new StringWriter ();
 
-	public Jobs ()
+	public Scenes ()
 	{
 		Console.SetOut (output);
 		MApplication.instance = new MApplication ();
